@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Parameterless callback signature.
+/// </summary>
+public delegate void DelegateVoid();

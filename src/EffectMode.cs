@@ -1,0 +1,9 @@
+/// <summary>
+/// Effect mode values, listed in declaration order.
+/// </summary>
+public enum EffectMode
+{
+	Mission,
+	Normal, 
+	SpeedUp
+}

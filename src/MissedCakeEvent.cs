@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless event signature for a missed cake.
+/// </summary>
+public delegate void MissedCakeEvent();

@@ -1,0 +1,4 @@
+/// <summary>
+/// Signature of GameSceneManager.RestartGameEvent, raised by RestartGame.
+/// </summary>
+public delegate void RestartGameEvent();
