@@ -83,6 +83,7 @@ public class GameSceneManager : MonoBehaviour
 		{			
 			mElapsedTime = Time.time - mTimeStarted;
 			mRemainingTime = mTimeLimit - mElapsedTime;
+			CheckMissionStatus();
 			if (mRemainingTime <= 0) 
 			{
 				EndRound();
@@ -454,8 +455,7 @@ public class GameSceneManager : MonoBehaviour
 		BasicInfoComponent basicInfo = Hero.GetComponent<BasicInfoComponent>();
 		UIBinding.setCake(basicInfo.mTotalCake);
 		UIBinding.setCoin(basicInfo.mTotalCoin);
-		// Stores remaining time, not elapsed, as the total-time value.
-		UIBinding.setTotalTimePlayed(mTimeLimit - mElapsedTime);
+		UIBinding.setTotalTimePlayed(mElapsedTime);
 	}
 	
 	
