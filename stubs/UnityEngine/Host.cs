@@ -117,7 +117,7 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static Object Load(string path, Type type) => type.IsInstanceOfType(Load(path)) ? Load(path) : null;
+		public static Object Load(string path, Type type) => Load(path) is Object asset && type.IsInstanceOfType(asset) ? asset : null;
 	}
 
 	public static class Application

@@ -110,7 +110,7 @@ namespace UnityEngine
 				if (t == transform)
 					return true;
 			return false;
-		}).Append(this).Distinct();
+		});
 	}
 
 	public class Component : Object
