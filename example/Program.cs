@@ -56,11 +56,18 @@ public static class Program
 
 	public static int DropsShown(GameSceneManager game) => game.listDrops.Cast<GameObject>().Count(drop => drop.renderer.enabled);
 
+	public static string BoardTexture(GameSceneManager game) => game.endRoundBoard.renderer.material.mainTexture?.name;
+
+	/// <summary>
+	/// The scene's music, the first AudioSource that "GameScene" builds.
+	/// </summary>
+	public static AudioSource Music => (AudioSource)UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))[0];
+
 	public static void Main(string[] args)
 	{
 		GameSceneManager game = LoadStage(args.Length > 0 ? args[0] : "1", args.Length > 1 ? int.Parse(args[1]) : 50, args.Length > 2 ? int.Parse(args[2]) : 0);
-		AudioSource music = (AudioSource)UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))[0];
-		Console.WriteLine($"background layers: {game.listLayerTransform.Count}, board: {game.endRoundBoard.renderer.material.mainTexture?.name}");
+		AudioSource music = Music;
+		Console.WriteLine($"background layers: {game.listLayerTransform.Count}, board: {BoardTexture(game)}");
 		GUIText countDown = game.countDownTimer.GetComponent<GUIText>();
 		string shown = null;
 		bool paused = false;
@@ -83,7 +90,7 @@ public static class Program
 			}
 		}
 		Frame(true);
-		Console.WriteLine($"state: {game.gameState}, drops shown: {DropsShown(game)}, board: {game.endRoundBoard.renderer.material.mainTexture?.name}");
+		Console.WriteLine($"state: {game.gameState}, drops shown: {DropsShown(game)}, board: {BoardTexture(game)}");
 		Console.WriteLine($"UIBinding: screen {UIBinding.screen}, stage cleared {UIBinding.stageCleared}, cake {UIBinding.cake}, coin {UIBinding.coin}, time played {UIBinding.totalTimePlayed}");
 	}
 }

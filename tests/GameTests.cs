@@ -32,10 +32,6 @@ public class GameTests
 		return game;
 	}
 
-	private static string BoardTexture(GameSceneManager game) => game.endRoundBoard.renderer.material.mainTexture?.name;
-
-	private static AudioSource Music => (AudioSource)UnityEngine.Object.FindObjectsOfType(typeof(AudioSource))[0];
-
 	[Fact]
 	public void BootOpensTheMenuAndSurvivesLoadingTheGameScene()
 	{
@@ -50,7 +46,7 @@ public class GameTests
 		GameSceneManager game = Load("3");
 		Transform[] layers = game.listLayerTransform.Cast<Transform>().ToArray();
 		Assert.Equal(new[] { "temple_1@2", "temple_2@1", "temple_3@0" }, layers.Select(t => t.renderer.material.mainTexture.name.Replace("Arts/Backgrounds/mainBG_", "") + "@" + t.position.z));
-		Assert.Equal("Arts/Boards/board_mission3", BoardTexture(game));
+		Assert.Equal("Arts/Boards/board_mission3", Program.BoardTexture(game));
 		Assert.Equal((100, 25), (game.missionCake, game.missionCombo));
 		GameObject[] drops = game.listDrops.Cast<GameObject>().ToArray();
 		Assert.Equal("prefab_coin1 prefab_pieChoco8 prefab_pieStrawberry8 prefab_bomb3 prefab_pill1", string.Join(" ", drops.GroupBy(d => d.name).Select(g => g.Key.Replace("(Clone)", "") + g.Count())));
@@ -58,7 +54,7 @@ public class GameTests
 
 		game = Load("7");
 		Assert.Empty(game.listLayerTransform);
-		Assert.Null(BoardTexture(game));
+		Assert.Null(Program.BoardTexture(game));
 	}
 
 	[Fact]
@@ -125,7 +121,7 @@ public class GameTests
 		Assert.Equal((GameState.StartGame, 1.0f), (game.gameState, Time.timeScale));
 
 		game = Play("1");
-		AudioSource music = Music, effect = new GameObject("Effect").AddComponent<AudioSource>();
+		AudioSource music = Program.Music, effect = new GameObject("Effect").AddComponent<AudioSource>();
 		effect.clip = new AudioClip { length = 2.0f };
 		effect.Play();
 		music.Pause();
@@ -156,7 +152,7 @@ public class GameTests
 		game.Hero.GetComponent<BasicInfoComponent>().mTotalCoin = 3;
 		while (game.gameState == GameState.Playing)
 			Program.Frame();
-		Assert.Equal("Arts/Boards/board_levelCleared", BoardTexture(game));
+		Assert.Equal("Arts/Boards/board_levelCleared", Program.BoardTexture(game));
 		Assert.Equal(("1", 50, 8), (UIBinding.stageCleared, UIBinding.cake, UIBinding.coin));
 		Assert.InRange(UIBinding.totalTimePlayed, 120.0f, 120.1f);
 		Program.Frame(true);
@@ -165,7 +161,7 @@ public class GameTests
 		game = Play("2", 0, 19);
 		while (game.gameState == GameState.Playing)
 			Program.Frame();
-		Assert.Equal("Arts/Boards/board_gameOver", BoardTexture(game));
+		Assert.Equal("Arts/Boards/board_gameOver", Program.BoardTexture(game));
 		Assert.Null(UIBinding.stageCleared);
 		Assert.InRange(UIBinding.totalTimePlayed, 60.0f, 60.1f);
 		Program.Frame(true);
@@ -181,7 +177,7 @@ public class GameTests
 		GameSceneManager game = Play("1", 50);
 		game.Hero.GetComponent<BasicInfoComponent>().mLife = 1;
 		game.EndRound();
-		Assert.Equal("Arts/Boards/board_gameOver", BoardTexture(game));
+		Assert.Equal("Arts/Boards/board_gameOver", Program.BoardTexture(game));
 		Assert.Equal(-1, UIBinding.cake);
 		Program.Frame(true);
 		Assert.Equal("SplashScreen_2", UIBinding.screen);
