@@ -20,11 +20,11 @@ public class SoundManager : MonoBehaviour
         
         foreach( AudioSource audio in audios)
         {        
-			// Only clips longer than five seconds are restarted on resume, so short effects that
+			// Only paused clips longer than five seconds are resumed, so short effects that
 			// were paused stay silent.
 			if (audio.clip && audio.clip.length > 5.0f)
 			{
-            	audio.Play ();
+            	audio.UnPause ();
 			}
         }		
 	}

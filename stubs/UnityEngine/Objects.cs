@@ -203,9 +203,15 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool mute;
 		public bool isPlaying { get; private set; }
+		private bool paused;
 
-		public void Play() => isPlaying = true;
+		public void Play() => (isPlaying, paused) = (true, false);
 
-		public void Pause() => isPlaying = false;
+		public void Pause() => (isPlaying, paused) = (false, paused || isPlaying);
+
+		/// <summary>
+		/// Plays again only a source that Pause stopped.
+		/// </summary>
+		public void UnPause() => (isPlaying, paused) = (isPlaying || paused, false);
 	}
 }
