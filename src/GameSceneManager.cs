@@ -131,7 +131,7 @@ public class GameSceneManager : MonoBehaviour
 	private void createMainBG()
 	{
 		currentStage = unityGameScript.stage;
-		ArrayList temp = new ArrayList();
+		ArrayList layerNames = new ArrayList();
 		if (currentStage == "1")
 		{
 			mTimeLimit = 120.0f;
@@ -139,11 +139,11 @@ public class GameSceneManager : MonoBehaviour
 			// A value of -1 means no requirement, since any count is at least -1 in
 			// CheckMissionStatus.
 			missionCombo = -1;
-			temp.Add("night_1");
-			temp.Add("night_2");
-			temp.Add("night_3");
-			temp.Add("night_4");
-			temp.Add("night_5");
+			layerNames.Add("night_1");
+			layerNames.Add("night_2");
+			layerNames.Add("night_3");
+			layerNames.Add("night_4");
+			layerNames.Add("night_5");
 			missionBoard = Resources.Load("Arts/Boards/board_mission1") as Texture;
 			rewardCoin = 5;
 		}
@@ -152,9 +152,9 @@ public class GameSceneManager : MonoBehaviour
 			mTimeLimit = 180.0f;
 			missionCake = 100;
 			missionCombo = 25;
-			temp.Add("temple_1");
-			temp.Add("temple_2");
-			temp.Add("temple_3");
+			layerNames.Add("temple_1");
+			layerNames.Add("temple_2");
+			layerNames.Add("temple_3");
 			missionBoard = Resources.Load("Arts/Boards/board_mission3") as Texture;
 			rewardCoin = 1;
 		}
@@ -163,8 +163,8 @@ public class GameSceneManager : MonoBehaviour
 			mTimeLimit = 60.0f;
 			missionCake = -1;
 			missionCombo = 20;
-			temp.Add("warehouse_1");
-			temp.Add("warehouse_2");
+			layerNames.Add("warehouse_1");
+			layerNames.Add("warehouse_2");
 			missionBoard = Resources.Load("Arts/Boards/board_mission2") as Texture;
 			rewardCoin = 15;
 		}
@@ -173,9 +173,9 @@ public class GameSceneManager : MonoBehaviour
 			mTimeLimit = 360.0f;
 			missionCake = 250;
 			missionCombo = 40;
-			temp.Add("castle_1");
-			temp.Add("castle_2");
-			temp.Add("castle_3");
+			layerNames.Add("castle_1");
+			layerNames.Add("castle_2");
+			layerNames.Add("castle_3");
 			missionBoard = Resources.Load("Arts/Boards/board_mission4") as Texture;
 			rewardCoin = 20;
 		}
@@ -183,9 +183,9 @@ public class GameSceneManager : MonoBehaviour
 		int i=0;	
 		// j counts down while i counts up, so the first name gets the largest z offset; with three
 		// layers the first sits at +2 and the last at +0.
-		for (int j = temp.Count - 1; j >=0; j--)
+		for (int j = layerNames.Count - 1; j >=0; j--)
 		{
-			string name = temp[i] as string;
+			string name = layerNames[i] as string;
 			GameObject go = Resources.Load("Prefab/prefab_mainBG", typeof(GameObject)) as GameObject;
 			go = Instantiate(go) as GameObject;						
 			go.renderer.material.SetTexture("_MainTex", Resources.Load("Arts/Backgrounds/mainBG_" + name) as Texture);			
