@@ -114,7 +114,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void PauseStopsTimeAndSoundContinueRestartsLongClips()
+	public void PauseStopsTimeAndSoundContinueResumesLongClips()
 	{
 		GameSceneManager game = Load("1");
 		game.PauseGame();
